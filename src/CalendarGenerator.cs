@@ -12,6 +12,12 @@ namespace EasyDiary00
 		private string strDayType;			// Japanese or English
 		private DateTime dtmThisMonth;		// diary month
 		private ArrayList arrDates;			// diary day list
+
+		// calendar of the month, e.g. "2026" and "03"
+		public CalendarGenerator(string strYear, string strMonth)
+		{
+			dtmThisMonth = new DateTime(int.Parse(strYear), int.Parse(strMonth), 1);
+		}
 		
 		// Table that indicates calendar HTML is created
 		public string genTable(ArrayList aryDates)
