@@ -226,9 +226,6 @@ namespace EasyDiary00
             this.grdLinks.PreferredColumnWidth = 160;
             this.grdLinks.Size = new System.Drawing.Size(424, 200);
             this.grdLinks.TabIndex = 3;
-            this.grdLinks.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
-																								  this.dataGridTableStyle1,
-																								  this.dataGridTableStyle2});
             // 
             // dataSet1
             // 
