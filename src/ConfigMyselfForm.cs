@@ -220,7 +220,7 @@ namespace EasyDiary00
 		}
 		#endregion
 
-		private Color getColor(){
+		private Color getColor(Color org){
 			ColorDialog d = new ColorDialog();
 			d.AllowFullOpen = true;
 			d.SolidColorOnly = false;
@@ -232,19 +232,19 @@ namespace EasyDiary00
 			if (d.ShowDialog() == DialogResult.OK){
 				return d.Color;
 			} else {
-				return d.Color;
+				return org;
 			}
 		}
 
 		private void btnBackColor_Click(object sender, System.EventArgs e) {
-			this.BackColor = getColor();
+			this.BackColor = getColor(this.BackColor);
 			// ToHtml gives a colour name for known colours and "#RRGGBB" otherwise, which FromHtml
 			// reads back.
 			txtBackColor.Text = System.Drawing.ColorTranslator.ToHtml(this.BackColor);
 		}
 
 		private void btnForeColor_Click(object sender, System.EventArgs e) {
-			this.ForeColor = getColor();
+			this.ForeColor = getColor(this.ForeColor);
 			txtForeColor.Text = System.Drawing.ColorTranslator.ToHtml(this.ForeColor);
 		}
 

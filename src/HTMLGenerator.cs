@@ -632,8 +632,7 @@ namespace EasyDiary00
 
                 if (strLinkWord.Length > 0)
                 {
-                    if (counter == 5) { strLinkWordURL = node.SelectSingleNode("linkWordURL4").InnerText; }
-                    else { strLinkWordURL = node.SelectSingleNode("linkWordURL" + counter.ToString()).InnerText; }
+                    strLinkWordURL = node.SelectSingleNode("linkWordURL" + counter.ToString()).InnerText;
 
                     tempString = "<a href='" + strLinkWordURL + "'>" + strLinkWord + "</a>";
                     // Replace swaps every occurrence of the word in the body, not only the first.

@@ -6,6 +6,7 @@ namespace EasyDiary00
 	using System.Windows.Forms;
 	using System.Xml;
 	using System.IO;
+	using System.Text.RegularExpressions;
 
 	public class MainForm : System.Windows.Forms.Form
 	{
@@ -388,9 +389,9 @@ namespace EasyDiary00
 			DirectoryInfo di = new DirectoryInfo(strFolderPath);
 			foreach (FileInfo fi in di.GetFiles())
 			{
-				// Files are matched by name prefix. For author "Ann", both "Ann.xml" and
-				// "Anna.xml" match.
-				if(fi.Name.StartsWith(lstAuthors.Text))
+				// Only the author's own files go: <name>_diaryYYYY.xml, <name>_config.xml and
+				// <name>_links.xml. For author "Ann", "Anna_diary2026.xml" stays.
+				if(Regex.IsMatch(fi.Name, "^" + Regex.Escape(lstAuthors.Text) + "_(diary[0-9]{4}|config|links)\\.xml$"))
 				{
 					fi.Delete();
 					lblMessage.Text = "Deleting.." + fi.Name;

@@ -361,7 +361,6 @@ namespace EasyDiary00 {
       this.btnAddImage.Name = "btnAddImage";
       this.btnAddImage.TabIndex = 49;
       this.btnAddImage.Text = "画像";
-      this.btnAddImage.Visible = false;
       this.btnAddImage.Click += new System.EventHandler(this.btnAddImage_Click);
       // 
       // treeDates
@@ -751,7 +750,8 @@ namespace EasyDiary00 {
     }
 
     private void btnAddImage_Click(object sender, System.EventArgs e) {
-      
+      AddImageForm frm = new AddImageForm();
+      frm.ShowDialog(this);
     }
 
     private void treeDates_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e) {
