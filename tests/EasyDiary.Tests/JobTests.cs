@@ -13,13 +13,6 @@ public class JobTests : Ui
 {
 	static readonly string ThisYear = DateTime.Today.ToString("yyyy");
 
-	static XmlDocument Xml(string path)
-	{
-		var doc = new XmlDocument();
-		doc.Load(path);
-		return doc;
-	}
-
 	static string Text(XmlDocument doc, string xpath)
 	{
 		return doc.SelectSingleNode(xpath).InnerText;
@@ -204,7 +197,6 @@ public class JobTests : Ui
 	public void AddAnImage()
 	{
 		string photo = Folder + "/photo.png";
-		Directory.CreateDirectory(Folder);
 		using (var bmp = new Bitmap(200, 100)) bmp.Save(photo, ImageFormat.Png);
 
 		AddImageForm.SaveImage(photo, 128);

@@ -12,13 +12,6 @@ public class RuleTests : Ui
 {
 	static readonly int ThisYear = DateTime.Today.Year;
 
-	static XmlDocument Xml(string path)
-	{
-		var doc = new XmlDocument();
-		doc.Load(path);
-		return doc;
-	}
-
 	/// <summary>The date as DiaryForm's date picker shows it, which is how entries are found.</summary>
 	static string DateText(DateTime date)
 	{
@@ -188,7 +181,6 @@ public class RuleTests : Ui
 	[Fact]
 	public void WebsiteCopiesTheChosenStylesheetAndNeedsTheOutputFolder()
 	{
-		Directory.CreateDirectory(Folder);
 		File.WriteAllText(Folder + "/theme.css", "BODY { COLOR: red }");
 		var site = new Site(this, "CSS", Folder + "/theme.css");
 		Run(() => Click(Main, "btnGenerateHTML_Click"), Ok);

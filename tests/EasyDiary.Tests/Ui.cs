@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using EasyDiary00;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -68,6 +69,13 @@ public partial class Ui : IDisposable
 		foreach (string path in Directory.GetFiles(Data)) names.Add(Path.GetFileName(path));
 		names.Sort(StringComparer.Ordinal);
 		return names.ToArray();
+	}
+
+	public static XmlDocument Xml(string path)
+	{
+		var doc = new XmlDocument();
+		doc.Load(path);
+		return doc;
 	}
 
 	public static int Count(string text, string part)
