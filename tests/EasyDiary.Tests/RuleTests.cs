@@ -112,10 +112,8 @@ public class RuleTests : Ui
 	[Fact]
 	public void DiaryTreeAndYearBoxLoadSavedEntries()
 	{
-		StartWith("taro");
-		string last = (ThisYear - 1).ToString();
-		File.WriteAllText(Data + "authors.xml", "<AUTHORS><author><name>taro</name><years><year>" + last + "</year><year>" + ThisYear + "</year></years></author></AUTHORS>");
 		var site = new Site(this);
+		string last = site.LastYear;
 		string thisDate = DateText(new DateTime(ThisYear, 1, 2)), lastDate = DateText(new DateTime(ThisYear - 1, 7, 14));
 		site.Diary(ThisYear.ToString(), Site.Entry(ThisYear.ToString(), "01", "02", "walk", "a").Replace(ThisYear + "/01/02", thisDate));
 		site.Diary(last, Site.Entry(last, "07", "14", "walk", "b").Replace(last + "/07/14", lastDate));
