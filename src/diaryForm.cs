@@ -603,6 +603,8 @@ namespace EasyDiary00 {
       // The tree is rebuilt from every date in the loaded year, in the order they appear in the
       // file.
       if (nodeList != null) {
+        // The selection is let go first: Mono selects each following node while it clears them.
+        treeDates.SelectedNode = null;
         treeDates.Nodes.Clear();
         foreach (XmlNode node in nodeList) {
           TreeNode treeNode = new TreeNode();

@@ -110,24 +110,34 @@ public class RuleTests : Ui
 	}
 
 	[Fact]
-	public void DiaryTreeAndYearBoxLoadSavedEntries()
+	public void DiaryTreeLoadsEntriesAndStaysOnTheNewDayAndYear()
 	{
 		var site = new Site(this);
 		string last = site.LastYear;
 		string thisDate = DateText(new DateTime(ThisYear, 1, 2)), lastDate = DateText(new DateTime(ThisYear - 1, 7, 14));
-		site.Diary(ThisYear.ToString(), Site.Entry(ThisYear.ToString(), "01", "02", "walk", "a").Replace(ThisYear + "/01/02", thisDate));
-		site.Diary(last, Site.Entry(last, "07", "14", "walk", "b").Replace(last + "/07/14", lastDate));
+		site.Diary(ThisYear.ToString(), Site.Entry(ThisYear.ToString(), "01", "02", "walk", "a").Replace(ThisYear + "/01/02", thisDate),
+			Site.Entry(ThisYear.ToString(), "01", "03", "walk", "b").Replace(ThisYear + "/01/03", DateText(new DateTime(ThisYear, 1, 3))));
+		site.Diary(last, Site.Entry(last, "07", "14", "walk", "c").Replace(last + "/07/14", lastDate));
 		var loaded = new List<string>();
 		var seen = Run(() => Click(Main, "btnWriteDiary_Click1"), f => {
 			TreeView tree = Get<TreeView>(f, "treeDates");
+			DateTimePicker picker = Get<DateTimePicker>(f, "dtmToday");
 			tree.SelectedNode = tree.Nodes[0];
 			loaded.Add(tree.Nodes[0].Text + "|" + Get<TextBox>(f, "txtTitle").Text);
+			// A new day saved after a tree pick: the window stays on it.
+			picker.Value = new DateTime(ThisYear, 3, 5);
+			Type(f, "txtTitle", "new");
+			Type(f, "txtBody", "text");
+			Click(f, "btnSave_Click");
+			loaded.Add(tree.Nodes.Count + "|" + picker.Value.ToString("MMdd") + "|" + Get<TextBox>(f, "txtTitle").Text);
+			// Another year after a tree pick: its dates, with no date of the old year left behind.
+			tree.SelectedNode = tree.Nodes[0];
 			Get<ComboBox>(f, "cmbYears").SelectedItem = last;
 			tree.SelectedNode = tree.Nodes[0];
 			loaded.Add(tree.Nodes.Count + "|" + tree.Nodes[0].Text + "|" + Get<TextBox>(f, "txtTitle").Text);
 		});
 		Assert.Equal(new[] { "DiaryForm" }, seen);
-		Assert.Equal(new[] { thisDate + "|t0102", "1|" + lastDate + "|t0714" }, loaded);
+		Assert.Equal(new[] { thisDate + "|t0102", "3|0305|new", "1|" + lastDate + "|t0714" }, loaded);
 	}
 
 	[Fact]
