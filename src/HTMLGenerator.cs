@@ -69,6 +69,7 @@ namespace EasyDiary00
                 XmlNodeList xmlNodeListOfYears = xmlNode.SelectNodes("years/year");
 
                 DataSet ds = new DataSet();
+                XmlDocument xmlThisYear = new XmlDocument();
                 foreach (XmlNode node in xmlNodeListOfYears)
                 {
                     this.xmlDiary = new XmlDocument();
@@ -79,8 +80,9 @@ namespace EasyDiary00
                     // This runs before the category pages and the front page because it fills
                     // alMonths, which the front page's archive list reads.
                     handleYear(xmlDiary, node.InnerText);  //その年のページを書き出す処理
+                    if (node.InnerText == System.DateTime.Now.Year.ToString()) xmlThisYear = this.xmlDiary;
 
-                    ds.ReadXml(new XmlTextReader(this.strDataPath + this.strAuthorName + "_diary" + node.InnerText + ".xml"));
+                    ds.ReadXml(this.strDataPath + this.strAuthorName + "_diary" + node.InnerText + ".xml");
 
                     this.dsAllXml.Merge(ds);
                 }
@@ -100,9 +102,9 @@ namespace EasyDiary00
                 permanent.Generate(xmlAllYears, strHTMLTitle, strHTMLTopURL, strSaveFolder);
                 permanent = null;
 
-                // xmlDiary still holds the file of the last year in the author's years list. The
-                // front page therefore looks for the current month only in that file.
-                WriteThisMonth(xmlDiary);
+                // The front page looks for the current month only in the current year's file. With
+                // the current year not listed it finds no entries and index.html is left as it was.
+                WriteThisMonth(xmlThisYear);
 
                 // "XML" means the stylesheet is generated from the config. Any other value means
                 // the file named in CSSPath is copied to mystyle.css, overwriting an existing one.
@@ -222,7 +224,7 @@ namespace EasyDiary00
             {
                 // This matches the category text exactly. Entries from every year count toward the
                 // category.
-                XmlNodeList thisGenreDiaryList = xmlAllYears.SelectNodes("/DIARIES/diary[genre='" + node.InnerText + "']");
+                XmlNodeList thisGenreDiaryList = xmlAllYears.SelectNodes("/DIARIES/diary[genre=" + DiaryForm.toXPathLiteral(node.InnerText) + "]");
                 if (thisGenreDiaryList.Count > 0)
                 {
 
@@ -268,156 +270,158 @@ namespace EasyDiary00
 
                 //以下、月用のhtml生成
 
-                StreamWriter file = new StreamWriter(strSaveFolder + "\\index.html");
-                file.WriteLine("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01//EN\"");
-                file.WriteLine("\"http://www.w3.org/TR/html4/strict.dtd\">");
-                file.WriteLine("<html>");
-
-                file.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" />");
-                file.WriteLine("<meta name=\"Description\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaDescription").InnerText + "\" />");
-                file.WriteLine("<meta name=\"Keywords\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaKeyWords").InnerText + "\" />");
-                file.WriteLine("<head>");
-                file.WriteLine("<title>" + strHTMLTitle + "</title>");
-                file.WriteLine("<link rel=\"stylesheet\" TYPE=\"text/css\" HREF=\"mystyle.css\" />");
-                file.WriteLine("</head>");
-                file.WriteLine("<body>");
-                file.WriteLine("<a name=\"pageTop\"></a>");
-                file.WriteLine("<div class=\"header\">");
-                file.Write("<div class=\"title\">");
-                file.Write(strHTMLTitle);
-                file.WriteLine("</div>");
-                file.WriteLine("</div>");
-                file.WriteLine("<div class=\"body\">");
-                file.WriteLine("<div class=\"leftPart\">");
-                file.WriteLine("<div class=\"leftPartTop\">");
-                file.WriteLine("</div>");
-
-                file.WriteLine("<div class=\"calendar\">");
-                CalendarGenerator cal = new CalendarGenerator(strYear, strMonth);
-                file.Write(cal.genTable(alDays));
-                file.WriteLine("</div>");
-
-                //月内日記リンク
-                file.WriteLine("<div class=\"leftPartContent\">");
-                file.WriteLine("<div class=\"title\">");
-                file.WriteLine("ARCHIVE");
-                file.WriteLine("</div>");
-                file.WriteLine("<div class=\"body\">");
-                file.WriteLine("<UL>");
-                // Descending string order puts the newest month first, e.g. "200703" before
-                // "200612".
-                alMonths.Sort(new ListObject(ListObject.Directions.descending));
-                foreach (object month in alMonths)
+                using (StreamWriter file = new StreamWriter(strSaveFolder + "\\index.html"))
                 {
-                    // The current month is left out because the front page itself already shows
-                    // it.
-                    if ((string)month != strYear + strMonth)
-                    {
-                        file.Write("<li>");
-                        file.Write("<a href=\"diary_" + (string)month + ".html\">");
-                        file.Write((string)month);
-                        file.Write("</a>");
-                        file.WriteLine("</li>");
-                    }
-                }
+                    file.WriteLine("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01//EN\"");
+                    file.WriteLine("\"http://www.w3.org/TR/html4/strict.dtd\">");
+                    file.WriteLine("<html>");
 
-                file.WriteLine("</UL>");
-                file.WriteLine("</div>");
-                file.WriteLine("</div>");
-                //カテゴリー別リンク
-                file.WriteLine("<div class=\"leftPartContent\">");
-                file.WriteLine("<div class=\"title\">");
-                file.WriteLine("CATEGORY");
-                file.WriteLine("</div>");
-                file.WriteLine("<div class=\"body\">");
-                file.WriteLine("<UL>");
-                // Categories are listed in reverse string order, not in their numbering order.
-                alGenres.Sort(new ListObject(ListObject.Directions.descending));
-                foreach (object genre in alGenres)
-                {
-                    file.Write("<li>");
-                    file.Write("<a href=\"diary_genre" + ((string[])htGenres[(string)genre])[0] + ".html\">");
-                    file.Write((string)genre + "(" + ((string[])htGenres[(string)genre])[1] + ")");
-                    file.Write("</a>");
-                    file.WriteLine("</li>");
-                }
+                    file.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" />");
+                    file.WriteLine("<meta name=\"Description\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaDescription").InnerText + "\" />");
+                    file.WriteLine("<meta name=\"Keywords\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaKeyWords").InnerText + "\" />");
+                    file.WriteLine("<head>");
+                    file.WriteLine("<title>" + strHTMLTitle + "</title>");
+                    file.WriteLine("<link rel=\"stylesheet\" TYPE=\"text/css\" HREF=\"mystyle.css\" />");
+                    file.WriteLine("</head>");
+                    file.WriteLine("<body>");
+                    file.WriteLine("<a name=\"pageTop\"></a>");
+                    file.WriteLine("<div class=\"header\">");
+                    file.Write("<div class=\"title\">");
+                    file.Write(strHTMLTitle);
+                    file.WriteLine("</div>");
+                    file.WriteLine("</div>");
+                    file.WriteLine("<div class=\"body\">");
+                    file.WriteLine("<div class=\"leftPart\">");
+                    file.WriteLine("<div class=\"leftPartTop\">");
+                    file.WriteLine("</div>");
 
-                file.WriteLine("</UL>");
-                file.WriteLine("</div>");
-                file.WriteLine("</div>");
-                //リンク情報ファイルがあれば、そのリンク集作成
-                XmlNodeList linksNodesList = xmlLinks.SelectNodes("/NewDataSet/Links");
-                if (linksNodesList.Count > 0)
-                {
+                    file.WriteLine("<div class=\"calendar\">");
+                    CalendarGenerator cal = new CalendarGenerator(strYear, strMonth);
+                    file.Write(cal.genTable(alDays));
+                    file.WriteLine("</div>");
+
+                    //月内日記リンク
                     file.WriteLine("<div class=\"leftPartContent\">");
                     file.WriteLine("<div class=\"title\">");
-                    file.WriteLine("LINKS");
+                    file.WriteLine("ARCHIVE");
                     file.WriteLine("</div>");
                     file.WriteLine("<div class=\"body\">");
                     file.WriteLine("<UL>");
-                    foreach (XmlNode link in linksNodesList)
+                    // Descending string order puts the newest month first, e.g. "200703" before
+                    // "200612".
+                    alMonths.Sort(new ListObject(ListObject.Directions.descending));
+                    foreach (object month in alMonths)
                     {
-                        file.Write("<li>");
-                        file.Write("<a href=\"" + link.SelectSingleNode("リンク先のURL").InnerText + "\">");
-                        file.Write(link.SelectSingleNode("表示する文字").InnerText);
-                        file.Write("</a>");
-                        file.WriteLine("</li>");
+                        // The current month is left out because the front page itself already shows
+                        // it.
+                        if ((string)month != strYear + strMonth)
+                        {
+                            file.Write("<li>");
+                            file.Write("<a href=\"diary_" + (string)month + ".html\">");
+                            file.Write((string)month);
+                            file.Write("</a>");
+                            file.WriteLine("</li>");
+                        }
                     }
+
                     file.WriteLine("</UL>");
                     file.WriteLine("</div>");
                     file.WriteLine("</div>");
-                }
-                //RDF取れました リンク
-                file.WriteLine("<div class=\"leftPartContent\">");
-                file.WriteLine("<div class=\"title\">");
-                file.WriteLine("XML / RSS Feed");
-                file.WriteLine("</div>");
-                file.WriteLine("<div class=\"body\">");
-                file.WriteLine("<a href='" + strHTMLTopURL + "/index.rdf'>Syndicate this site</a>");
-                file.WriteLine("</div>");
-                file.WriteLine("</div>");
-                //メールアドレスあれば
-                if ((xmlConfig.SelectSingleNode("/CONFIG/email").InnerText.Length > 0) && (xmlConfig.SelectSingleNode("/CONFIG/email").InnerText != "@"))
-                {
+                    //カテゴリー別リンク
                     file.WriteLine("<div class=\"leftPartContent\">");
                     file.WriteLine("<div class=\"title\">");
-                    file.WriteLine("Email");
+                    file.WriteLine("CATEGORY");
                     file.WriteLine("</div>");
                     file.WriteLine("<div class=\"body\">");
-                    file.WriteLine("<a href=mailto:" + xmlConfig.SelectSingleNode("/CONFIG/email").InnerText + ">Contact the author</a>");
+                    file.WriteLine("<UL>");
+                    // Categories are listed in reverse string order, not in their numbering order.
+                    alGenres.Sort(new ListObject(ListObject.Directions.descending));
+                    foreach (object genre in alGenres)
+                    {
+                        file.Write("<li>");
+                        file.Write("<a href=\"diary_genre" + ((string[])htGenres[(string)genre])[0] + ".html\">");
+                        file.Write((string)genre + "(" + ((string[])htGenres[(string)genre])[1] + ")");
+                        file.Write("</a>");
+                        file.WriteLine("</li>");
+                    }
+
+                    file.WriteLine("</UL>");
                     file.WriteLine("</div>");
                     file.WriteLine("</div>");
+                    //リンク情報ファイルがあれば、そのリンク集作成
+                    XmlNodeList linksNodesList = xmlLinks.SelectNodes("/NewDataSet/Links");
+                    if (linksNodesList.Count > 0)
+                    {
+                        file.WriteLine("<div class=\"leftPartContent\">");
+                        file.WriteLine("<div class=\"title\">");
+                        file.WriteLine("LINKS");
+                        file.WriteLine("</div>");
+                        file.WriteLine("<div class=\"body\">");
+                        file.WriteLine("<UL>");
+                        foreach (XmlNode link in linksNodesList)
+                        {
+                            file.Write("<li>");
+                            file.Write("<a href=\"" + link.SelectSingleNode("リンク先のURL").InnerText + "\">");
+                            file.Write(link.SelectSingleNode("表示する文字").InnerText);
+                            file.Write("</a>");
+                            file.WriteLine("</li>");
+                        }
+                        file.WriteLine("</UL>");
+                        file.WriteLine("</div>");
+                        file.WriteLine("</div>");
+                    }
+                    //RDF取れました リンク
+                    file.WriteLine("<div class=\"leftPartContent\">");
+                    file.WriteLine("<div class=\"title\">");
+                    file.WriteLine("XML / RSS Feed");
+                    file.WriteLine("</div>");
+                    file.WriteLine("<div class=\"body\">");
+                    file.WriteLine("<a href='" + strHTMLTopURL + "/index.rdf'>Syndicate this site</a>");
+                    file.WriteLine("</div>");
+                    file.WriteLine("</div>");
+                    //メールアドレスあれば
+                    if ((xmlConfig.SelectSingleNode("/CONFIG/email").InnerText.Length > 0) && (xmlConfig.SelectSingleNode("/CONFIG/email").InnerText != "@"))
+                    {
+                        file.WriteLine("<div class=\"leftPartContent\">");
+                        file.WriteLine("<div class=\"title\">");
+                        file.WriteLine("Email");
+                        file.WriteLine("</div>");
+                        file.WriteLine("<div class=\"body\">");
+                        file.WriteLine("<a href=mailto:" + xmlConfig.SelectSingleNode("/CONFIG/email").InnerText + ">Contact the author</a>");
+                        file.WriteLine("</div>");
+                        file.WriteLine("</div>");
+                    }
+                    file.WriteLine("</div>");
+                    file.WriteLine("<div class=\"centerPart\">");
+                    file.WriteLine("<div class=\"centerPartTop\">");
+                    file.WriteLine("<a href=\"./index.html\">INDEX</a>");
+                    file.WriteLine("</div>"); //centerPartTop
+
+                    // Day values are compared as strings. This only gives date order when every day
+                    // value has the same width.
+                    alDays.Sort(new ListObject(ListObject.Directions.descending));
+
+                    foreach (object day in alDays)
+                    {
+                        WriteOneDay((XmlNode)htDays[(string)day], file);
+                    }
+
+                    file.WriteLine("</div>");  //centerPart
+                    file.WriteLine("<div class=\"rightPart\">");
+                    file.WriteLine("<div class=\"rightPartTop\">");
+                    file.WriteLine("</div>");
+
+                    file.WriteLine(strCopyRight);
+                    file.WriteLine("</div>");
+                    file.WriteLine("</body>");
+                    file.WriteLine("</html>");
+
+                    // This server-side include directive comes after the closing html tag, so it runs
+                    // only on servers that process includes.
+                    file.WriteLine("<!--#exec cmd=\"./access.pl\"-->");
+
+                    file.Close();
                 }
-                file.WriteLine("</div>");
-                file.WriteLine("<div class=\"centerPart\">");
-                file.WriteLine("<div class=\"centerPartTop\">");
-                file.WriteLine("<a href=\"./index.html\">INDEX</a>");
-                file.WriteLine("</div>"); //centerPartTop
-
-                // Day values are compared as strings. This only gives date order when every day
-                // value has the same width.
-                alDays.Sort(new ListObject(ListObject.Directions.descending));
-
-                foreach (object day in alDays)
-                {
-                    WriteOneDay((XmlNode)htDays[(string)day], file);
-                }
-
-                file.WriteLine("</div>");  //centerPart
-                file.WriteLine("<div class=\"rightPart\">");
-                file.WriteLine("<div class=\"rightPartTop\">");
-                file.WriteLine("</div>");
-
-                file.WriteLine(strCopyRight);
-                file.WriteLine("</div>");
-                file.WriteLine("</body>");
-                file.WriteLine("</html>");
-
-                // This server-side include directive comes after the closing html tag, so it runs
-                // only on servers that process includes.
-                file.WriteLine("<!--#exec cmd=\"./access.pl\"-->");
-
-                file.Close();
             }
         }
 
@@ -520,11 +524,12 @@ namespace EasyDiary00
             }
 
             //その月をstreamで作成し、
+            StreamWriter file = null;
             try
             {
-                // A missing or unwritable folder surfaces here. The message is shown and the
-                // exception is passed on to start().
-                StreamWriter file = new StreamWriter(strSaveFolder + "\\diary_" + strYear + strMonth + ".html");
+                // A missing or unwritable folder surfaces here. The message is shown, the page is
+                // closed if it was opened, and the exception is passed on to start().
+                file = new StreamWriter(strSaveFolder + "\\diary_" + strYear + strMonth + ".html");
                 file.WriteLine("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01//EN\"");
                 file.WriteLine("\"http://www.w3.org/TR/html4/strict.dtd\">");
                 file.WriteLine("<html>");
@@ -588,6 +593,7 @@ namespace EasyDiary00
             catch (Exception exception666)
             {
                 MessageBox.Show("フォルダがないかもしれません。");
+                if (file != null) file.Close();
                 throw exception666;
             }
         }

@@ -72,7 +72,7 @@ namespace EasyDiary00
 
 			DateTime dtmNow = DateTime.Now;
 			// index.rdf creation
-				StreamWriter sw = new StreamWriter(strSaveFolder+"\\index.rdf");
+			using(StreamWriter sw = new StreamWriter(strSaveFolder+"\\index.rdf")){
 				sw.WriteLine("<?xml version=\"1.0\" encoding=\"UTF-8\" ?>");
 				sw.WriteLine("<rdf:RDF");
 				sw.WriteLine("	xmlns=\"http://purl.org/rss/1.0/\"");
@@ -85,7 +85,7 @@ namespace EasyDiary00
 
 				// channel
 				sw.WriteLine("	<channel rdf:about=\""+strURL+"/index.rdf\">");
-				sw.WriteLine("		<title>"+strTitle+"</title>");
+				sw.WriteLine("		<title>"+System.Security.SecurityElement.Escape(strTitle)+"</title>");
 				sw.WriteLine("		<link>"+strURL+"</link>");
 				sw.WriteLine("		<description />");
 				sw.WriteLine("		<dc:language>ja</dc:language>");
@@ -128,20 +128,21 @@ namespace EasyDiary00
 					if(strBody.Length>50)strDot="...";
 					else strDot="";
 					sw.WriteLine("	<item rdf:about=\""+strDiaryURL+"\">");
-					sw.WriteLine("		<title>"+nodeDiary.SelectSingleNode("title").InnerText+"</title>");
+					sw.WriteLine("		<title>"+System.Security.SecurityElement.Escape(nodeDiary.SelectSingleNode("title").InnerText)+"</title>");
 					sw.WriteLine("		<link>"+strDiaryURL+"</link>");
 					// Keeps the first 50 characters and adds "..." only when text was cut, so a
 					// 60-character body gives 50 plus "...". Newlines are replaced after the cut,
 					// so they count toward the 50.
-					sw.WriteLine("		<description>"+strBody.Substring(0,Math.Min(50,strBody.Length)).Replace("\n"," ")+strDot+"</description>");
+					sw.WriteLine("		<description>"+System.Security.SecurityElement.Escape(strBody.Substring(0,Math.Min(50,strBody.Length)).Replace("\n"," "))+strDot+"</description>");
 					sw.WriteLine("		<dc:date>"+nodeDiary.Attributes["year"].Value+"-"+nodeDiary.Attributes["month"].Value+"-"+nodeDiary.Attributes["day"].Value+"T00:00:00+09:00</dc:date>");
 					sw.WriteLine("	</item>");
 				}
 				//first 5, it finishes
 				// item finishes
 
-			sw.WriteLine("</rdf:RDF>");
-			sw.Close();
+				sw.WriteLine("</rdf:RDF>");
+				sw.Close();
+			}
 		}
 	}
 }

@@ -421,7 +421,7 @@ namespace EasyDiary00 {
     /// quotes are used when the value has no apostrophe, and double quotes when it has no double
     /// quote. Null is treated as an empty string.
     /// </summary>
-    private static string toXPathLiteral(string value) {
+    internal static string toXPathLiteral(string value) {
       if (value == null) value = "";
       if (value.IndexOf('\'') < 0) return "'" + value + "'";
       if (value.IndexOf('"') < 0) return "\"" + value + "\"";

@@ -170,7 +170,7 @@ public class JobTests : Ui
 		Assert.Contains("See the <a href='http://lake.example/'>lake</a>.", month);
 		Assert.Contains("<td><a href=\"#03\">3</a></td>", month);
 		string genre = File.ReadAllText(site.Out + "/diary_genre002.html");
-		Assert.Contains("> カテゴリー別 > food", genre);
+		Assert.Contains("> カテゴリー別 > Mom's food", genre);
 		Assert.Equal(2, Count(genre, "<div class=\"diary\">"));
 
 		string index = File.ReadAllText(site.Out + "/index.html");
@@ -178,7 +178,7 @@ public class JobTests : Ui
 		Assert.Contains("<li><a href=\"diary_" + site.LastYear + "11.html\">" + site.LastYear + "11</a></li>\n<li><a href=\"diary_" + site.LastYear + "02.html\">", index);
 		Assert.DoesNotContain("diary_" + site.ThisMonth + ".html", index);
 		Assert.Contains("<a href=\"diary_genre001.html\">walk(004)</a>", index);
-		Assert.Contains("<a href=\"diary_genre002.html\">food(002)</a>", index);
+		Assert.Contains("<a href=\"diary_genre002.html\">Mom's food(002)</a>", index);
 		Assert.Contains("<li><a href=\"http://friend.example/\">Friend</a></li>", index);
 		Assert.Contains("<a href='http://diary.example/index.rdf'>", index);
 		Assert.Contains("<a href=mailto:taro@diary.example>", index);
@@ -190,6 +190,7 @@ public class JobTests : Ui
 		Assert.Equal(5, items.Count);
 		Assert.Equal("http://diary.example/diary_" + site.ThisMonth + ".html#" + site.Day, items[0].InnerText);
 		Assert.Equal(new string('x', 50) + "...", rdf.SelectSingleNode("//r:item/r:description", ns).InnerText);
+		Assert.Equal("fish & chips <3", rdf.SelectNodes("//r:item/r:description", ns)[1].InnerText);
 		Assert.Contains("BACKGROUND-COLOR: navy;", File.ReadAllText(site.Out + "/mystyle.css"));
 	}
 

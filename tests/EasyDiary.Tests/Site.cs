@@ -5,7 +5,7 @@ public partial class Ui
 {
 	/// <summary>
 	/// Author taro's data for the website: this month's entries on days 05 and 20 this year, and
-	/// entries in November and February of last year, in the categories walk and food.
+	/// entries in November and February of last year, in the categories walk and Mom's food.
 	/// </summary>
 	protected class Site
 	{
@@ -25,9 +25,9 @@ public partial class Ui
 			Directory.CreateDirectory(Out);
 			string month = DateTime.Now.ToString("MM");
 			File.WriteAllText(data + "authors.xml", "<AUTHORS><author><name>taro</name><years><year>" + LastYear + "</year><year>" + ThisYear
-				+ "</year></years><genres><genre>walk</genre><genre>empty</genre><genre>food</genre></genres></author></AUTHORS>");
-			Diary(ThisYear, Entry(ThisYear, month, "05", "walk", "short"), Entry(ThisYear, month, Day, "walk", new string('x', 60)));
-			Diary(LastYear, Entry(LastYear, "11", "03", "food", "See the lake.", "lake", "http://lake.example/"), Entry(LastYear, "11", "15", "food", "b"),
+				+ "</year></years><genres><genre>walk</genre><genre>empty</genre><genre>Mom's food</genre></genres></author></AUTHORS>");
+			Diary(ThisYear, Entry(ThisYear, month, "05", "walk", "fish &amp; chips &lt;3"), Entry(ThisYear, month, Day, "walk", new string('x', 60)));
+			Diary(LastYear, Entry(LastYear, "11", "03", "Mom's food", "See the lake.", "lake", "http://lake.example/"), Entry(LastYear, "11", "15", "Mom's food", "b"),
 				Entry(LastYear, "02", "01", "walk", "c"), Entry(LastYear, "02", "10", "walk", "d"));
 			File.WriteAllText(data + "taro_config.xml", "<CONFIG><saveFolder>" + Out + "</saveFolder><title>My Diary</title><topURL>http://diary.example</topURL>"
 				+ "<email>taro@diary.example</email><styleSource>" + styleSource + "</styleSource><CSSPath>" + cssPath + "</CSSPath><backColor>navy</backColor>"
