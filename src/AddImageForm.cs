@@ -95,7 +95,7 @@ namespace EasyDiary00
 			// here.
 			if(openFileDialog1.ShowDialog() == DialogResult.OK){
 				fileName = openFileDialog1.FileName;
-				SaveImage(fileName,128);
+				SaveImage(fileName,100);
 			}
 		}
 
@@ -130,6 +130,8 @@ namespace EasyDiary00
 
 			// save
 			loBmp.Save(fileSave + "_bk", info, encParams);
+			loBmp.Dispose();
+			bmp.Dispose();
 		}
 
 		// get encoder info

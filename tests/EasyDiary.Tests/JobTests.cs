@@ -200,7 +200,7 @@ public class JobTests : Ui
 		string photo = Folder + "/photo.png";
 		using (var bmp = new Bitmap(200, 100)) bmp.Save(photo, ImageFormat.Png);
 
-		AddImageForm.SaveImage(photo, 128);
+		AddImageForm.SaveImage(photo, 100);
 
 		using (var copy = Image.FromFile(Folder + "/photo.jpg_bk"))
 		{
