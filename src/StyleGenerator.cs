@@ -29,8 +29,8 @@ namespace EasyDiary00
 			string strForeColor = xmlDoc.SelectSingleNode("/CONFIG/foreColor").InnerText;
 			string strLinkColor = xmlDoc.SelectSingleNode("/CONFIG/linkColor").InnerText;
 			string strVisitedLinkColor = xmlDoc.SelectSingleNode("/CONFIG/visitedLinkColor").InnerText;
+			StreamWriter sr = null;
 			try {
-				StreamWriter sr;
 				// Creates or overwrites mystyle.css in the save folder.
 				sr = new StreamWriter(strSaveFolder + @"\mystyle.css");
 
@@ -223,9 +223,10 @@ namespace EasyDiary00
 				sr.Close();
 				sr = null;
 			}catch(Exception e){
-				// The message box only informs the user. The exception still propagates to the
-				// caller.
+				// The message box only informs the user. The file is closed if it was opened, and
+				// the exception still propagates to the caller.
 				MessageBox.Show("スタイルシートの作成ができませんでした。");
+				if (sr != null) sr.Close();
 				throw e;
 			}
 		}

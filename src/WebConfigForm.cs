@@ -807,8 +807,11 @@ namespace EasyDiary00
                     new System.Xml.XmlTextReader(fsIn);
             
                 // XMLデータを読み込む
-                dataSet1.ReadXml(xmlLinksReader);
-                xmlLinksReader.Close();
+                try{
+                    dataSet1.ReadXml(xmlLinksReader);
+                }finally{
+                    xmlLinksReader.Close();
+                }
             }catch(System.IO.FileNotFoundException){
                 MessageBox.Show("リンクの設定ファイルがありません。\n新たに作成します。","設定データなし");
                 xmlLinks = new System.Xml.XmlDocument();
@@ -943,8 +946,11 @@ namespace EasyDiary00
 
                 //整形して書き出すように設定
                 xmlLinksTextWriter.Formatting = System.Xml.Formatting.Indented;
-                dataSet1.WriteXml(xmlLinksTextWriter);
-                xmlLinksTextWriter.Close();
+                try{
+                    dataSet1.WriteXml(xmlLinksTextWriter);
+                }finally{
+                    xmlLinksTextWriter.Close();
+                }
 
                 updateElmText(xmlConfig, "saveFolder", txtHTMLFolder.Text );
                 updateElmText(xmlConfig, "title",  txtTitle.Text );
