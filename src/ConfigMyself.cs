@@ -59,6 +59,7 @@ namespace EasyDiary00
 		{
 			ConfigMyselfForm frm = new ConfigMyselfForm(false, this);
 			frm.ShowDialog();
+			frm.Dispose();
 			this.set();
 		}
 		public string getConfigFilePath()

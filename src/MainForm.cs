@@ -318,6 +318,7 @@ namespace EasyDiary00
 			// closes, without reading the file again.
 			AuthorForm frm = new AuthorForm(this, oDoc, strDataPath);
 			frm.ShowDialog(this);
+			frm.Dispose();
 			lstAuthors.Items.Clear();
 			XmlNodeList elements = oDoc.SelectNodes("/AUTHORS/author/name");
 			foreach(XmlNode element in elements)
@@ -338,6 +339,7 @@ namespace EasyDiary00
 			oDoc.Load(strDataPath + "authors.xml");
 			DiaryForm frm = new DiaryForm(this, oDoc, strDataPath, lstAuthors.Text);
 			frm.ShowDialog(this);
+			frm.Dispose();
 		}
 
 		private void btnConfigHTML_Click(object sender, System.EventArgs e)
@@ -351,6 +353,7 @@ namespace EasyDiary00
 			oDoc.Load(strDataPath + "authors.xml");
 			WebConfigForm frm = new WebConfigForm(this, oDoc, strDataPath, lstAuthors.Text);
 			frm.ShowDialog(this);
+			frm.Dispose();
 		}
 
 		private void btnGenerateHTML_Click(object sender, System.EventArgs e)
@@ -443,6 +446,7 @@ namespace EasyDiary00
 			oDoc.Load(strDataPath + "authors.xml");
 			DiaryForm frm = new DiaryForm(this, oDoc, strDataPath, lstAuthors.Text);
 			frm.ShowDialog(this);
+			frm.Dispose();
 		}
 
 

@@ -504,6 +504,7 @@ namespace EasyDiary00 {
 				yearNode.AppendChild(yearText);
 				yearsNode.AppendChild(yearNode);
 				xmlAuthors.Save(this.strDataPath + "authors.xml");
+				if (!cmbYears.Items.Contains(currentYear)) cmbYears.Items.Add(currentYear);
 			}
       this.setFromXml(xmlDiary);
       updateTree();
@@ -754,6 +755,7 @@ namespace EasyDiary00 {
     private void btnAddImage_Click(object sender, System.EventArgs e) {
       AddImageForm frm = new AddImageForm();
       frm.ShowDialog(this);
+      frm.Dispose();
     }
 
     private void treeDates_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e) {
