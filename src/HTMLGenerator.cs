@@ -447,66 +447,68 @@ namespace EasyDiary00
                 alDays.Add(strDate);
             }
 
-            StreamWriter file = new StreamWriter(strSaveFolder + "\\diary_genre" + strHTMLName + ".html");
-            file.WriteLine("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01//EN\"");
-            file.WriteLine("\"http://www.w3.org/TR/html4/strict.dtd\">");
-            file.WriteLine("<html>");
-
-            file.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" />");
-            file.WriteLine("<meta name=\"Description\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaDescription").InnerText + "\" />");
-            file.WriteLine("<meta name=\"Keywords\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaKeyWords").InnerText + "\" />");
-            file.WriteLine("<head>");
-            // The list always holds at least one node, because the caller writes a page only when
-            // its count is above zero. The category name is taken from that first entry.
-            file.WriteLine("<title>" + strHTMLTitle + " > カテゴリー別 > " + genreDiaries.Item(0).SelectSingleNode("genre").InnerText + "</title>");
-            file.WriteLine("<link rel=\"stylesheet\" TYPE=\"text/css\" HREF=\"mystyle.css\" />");
-            file.WriteLine("</head>");
-            file.WriteLine("<body>");
-            file.WriteLine("<a name=\"pageTop\"></a>");
-            file.WriteLine("<div class=\"header\">");
-            file.WriteLine("<div class=\"title\">");
-            file.WriteLine(strHTMLTitle);
-            file.WriteLine("</div>");
-            file.WriteLine("</div>");
-            file.WriteLine("<div class=\"body\">");
-            file.WriteLine("<div class=\"leftPart\">");
-            file.WriteLine("<div class=\"leftPartTop\">");
-            file.WriteLine("</div>");
-
-            file.WriteLine("<div class=\"calendar\">");
-            file.WriteLine("</div>");
-
-            file.WriteLine("<div class=\"leftPartContent\">");
-            file.WriteLine("<div class=\"title\">");
-            file.WriteLine("</div>");
-            file.WriteLine("<div class=\"body\">");
-
-            file.WriteLine("</div>");
-            file.WriteLine("</div>");
-            file.WriteLine("</div>");
-            file.WriteLine("<div class=\"centerPart\">");
-            file.WriteLine("<div class=\"centerPartTop\">");
-            file.WriteLine("<a href=\"./index.html\">" + strHTMLTitle + "</a> > カテゴリー別 > " + genreDiaries.Item(0).SelectSingleNode("genre").InnerText);
-            file.WriteLine("</div>");
-
-            alDays.Sort(new ListObject(ListObject.Directions.descending));
-
-            foreach (object day in alDays)
+            using (StreamWriter file = new StreamWriter(strSaveFolder + "\\diary_genre" + strHTMLName + ".html"))
             {
-                WriteOneDay((XmlNode)htDays[(string)day], file);
+                file.WriteLine("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01//EN\"");
+                file.WriteLine("\"http://www.w3.org/TR/html4/strict.dtd\">");
+                file.WriteLine("<html>");
+
+                file.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" />");
+                file.WriteLine("<meta name=\"Description\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaDescription").InnerText + "\" />");
+                file.WriteLine("<meta name=\"Keywords\" content=\"" + xmlConfig.SelectSingleNode("/CONFIG/metaKeyWords").InnerText + "\" />");
+                file.WriteLine("<head>");
+                // The list always holds at least one node, because the caller writes a page only when
+                // its count is above zero. The category name is taken from that first entry.
+                file.WriteLine("<title>" + strHTMLTitle + " > カテゴリー別 > " + genreDiaries.Item(0).SelectSingleNode("genre").InnerText + "</title>");
+                file.WriteLine("<link rel=\"stylesheet\" TYPE=\"text/css\" HREF=\"mystyle.css\" />");
+                file.WriteLine("</head>");
+                file.WriteLine("<body>");
+                file.WriteLine("<a name=\"pageTop\"></a>");
+                file.WriteLine("<div class=\"header\">");
+                file.WriteLine("<div class=\"title\">");
+                file.WriteLine(strHTMLTitle);
+                file.WriteLine("</div>");
+                file.WriteLine("</div>");
+                file.WriteLine("<div class=\"body\">");
+                file.WriteLine("<div class=\"leftPart\">");
+                file.WriteLine("<div class=\"leftPartTop\">");
+                file.WriteLine("</div>");
+
+                file.WriteLine("<div class=\"calendar\">");
+                file.WriteLine("</div>");
+
+                file.WriteLine("<div class=\"leftPartContent\">");
+                file.WriteLine("<div class=\"title\">");
+                file.WriteLine("</div>");
+                file.WriteLine("<div class=\"body\">");
+
+                file.WriteLine("</div>");
+                file.WriteLine("</div>");
+                file.WriteLine("</div>");
+                file.WriteLine("<div class=\"centerPart\">");
+                file.WriteLine("<div class=\"centerPartTop\">");
+                file.WriteLine("<a href=\"./index.html\">" + strHTMLTitle + "</a> > カテゴリー別 > " + genreDiaries.Item(0).SelectSingleNode("genre").InnerText);
+                file.WriteLine("</div>");
+
+                alDays.Sort(new ListObject(ListObject.Directions.descending));
+
+                foreach (object day in alDays)
+                {
+                    WriteOneDay((XmlNode)htDays[(string)day], file);
+                }
+
+                file.WriteLine("</div>");  //centerPart
+                file.WriteLine("<div class=\"rightPart\">");
+                file.WriteLine("<div class=\"rightPartTop\">");
+                file.WriteLine("</div>");
+
+                file.WriteLine(strCopyRight);
+                file.WriteLine("</div>");
+                file.WriteLine("</body>");
+                file.WriteLine("</html>");
+
+                file.Close();
             }
-
-            file.WriteLine("</div>");  //centerPart
-            file.WriteLine("<div class=\"rightPart\">");
-            file.WriteLine("<div class=\"rightPartTop\">");
-            file.WriteLine("</div>");
-
-            file.WriteLine(strCopyRight);
-            file.WriteLine("</div>");
-            file.WriteLine("</body>");
-            file.WriteLine("</html>");
-
-            file.Close();
         }
 
         //月別の各ページ作成
